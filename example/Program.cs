@@ -232,7 +232,7 @@ public static class Program
 
         GameObject flickering = Make("FlickeringLight", -4, -4);
         Body("Bulb", -4, -4, "Light", flickering).SetActive(false);
-        Add<FlickingLight>(flickering, "testLight", flickering.transform.GetChild(0).gameObject);
+        Add<FlickingLight>(flickering, "testLight", flickering.transform.GetChild(0).gameObject, "amountOfFlicker", 4f);
         Add<MoveLight>(Body("MovingLight", -4, 4, "Light"), "Pos", new[] { Make("Waypoint1", -4, 5).transform, Make("Waypoint2", -3, 5).transform });
 
         GameObject bed = Body("Bed", 4, 0, "Bed");
