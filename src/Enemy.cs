@@ -55,8 +55,11 @@ public class Enemy : MonoBehaviour
                 // order.
                 GameObject visionCone = gameObject.transform.GetChild(0).
                         transform.GetChild(0).transform.GetChild(1).gameObject;
-                // Re-enables the cone that a stun turned off.
-                visionCone.GetComponent<PolygonCollider2D>().enabled = true;
+                // Re-enables the cone that a stun turned off, once the cooldown has run out.
+                if (chaseCD <= 0)
+                {
+                    visionCone.GetComponent<PolygonCollider2D>().enabled = true;
+                }
 
 
             }

@@ -162,6 +162,9 @@ public class GameTests
         Assert.False(Find("TriangleDetection").GetComponent<PolygonCollider2D>().enabled);
         Play("wait 0.02");
         Assert.Null(Find("Beer(Clone)"));
+        Assert.False(Find("TriangleDetection").GetComponent<PolygonCollider2D>().enabled);
+        Play("wait 4");
+        Assert.True(Find("TriangleDetection").GetComponent<PolygonCollider2D>().enabled);
 
         Play("enter Player Bottle", "fire 5 0", "wait 0.02", "enter Beer(Clone) Fire", "wait 0.02");
         Assert.Null(Find("Fire"));
