@@ -157,14 +157,15 @@ public class GameTests
         Play("fire -5 3", "wait 0.02");
         Assert.Single(Engine.Objects, o => o.name == "Beer(Clone)");
 
+        PolygonCollider2D visionCone = Find("TriangleDetection").GetComponent<PolygonCollider2D>();
         Play("enter Player TriangleDetection", "enter Beer(Clone) EnemyBody");
         Assert.False(Enemy.isChasingPlayer);
-        Assert.False(Find("TriangleDetection").GetComponent<PolygonCollider2D>().enabled);
+        Assert.False(visionCone.enabled);
         Play("wait 0.02");
         Assert.Null(Find("Beer(Clone)"));
-        Assert.False(Find("TriangleDetection").GetComponent<PolygonCollider2D>().enabled);
+        Assert.False(visionCone.enabled);
         Play("wait 4");
-        Assert.True(Find("TriangleDetection").GetComponent<PolygonCollider2D>().enabled);
+        Assert.True(visionCone.enabled);
 
         Play("enter Player Bottle", "fire 5 0", "wait 0.02", "enter Beer(Clone) Fire", "wait 0.02");
         Assert.Null(Find("Fire"));
