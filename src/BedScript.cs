@@ -26,23 +26,22 @@ public class BedScript : MonoBehaviour
         if (playerRigidbody2D != null)
         {
             Vector2 direction = this.transform.position - playerRigidbody2D.transform.position;
-            // Despite the name this is the plain distance, so the force falls off as 1/distance;
-            // e.g. 100 at distance 2 gives 50.
-            float sqrDistance = direction.magnitude;
+            // The force falls off as 1/distance; e.g. 100 at distance 2 gives 50.
+            float distance = direction.magnitude;
 
             // Guards the division below when the body sits exactly on the bed's position.
-            if (sqrDistance > 0)
+            if (distance > 0)
             {
                 if (playerEnergy < 25)
                  {
                     gravitationalForce = 100f;
-                    Vector2 force = direction.normalized * gravitationalForce / sqrDistance;
+                    Vector2 force = direction.normalized * gravitationalForce / distance;
                     playerRigidbody2D.AddForce(force,ForceMode2D.Force);
                  }
                 else
                 {
                     gravitationalForce = 75f;
-                    Vector2 force = direction.normalized * gravitationalForce / sqrDistance;
+                    Vector2 force = direction.normalized * gravitationalForce / distance;
                     playerRigidbody2D.AddForce(force,ForceMode2D.Force);
                 }
 
