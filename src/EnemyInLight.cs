@@ -10,7 +10,7 @@ public class EnemyInLight : MonoBehaviour
     private Light2D light;
     private GameObject detectionLightChange;
     private bool isInLight = false;
-    private float chaseCD = 0;
+    private float lightChangeCD = 0;
     // Start is called before the first frame update
     void Start()
     {
@@ -26,8 +26,8 @@ public class EnemyInLight : MonoBehaviour
         {
             // Counts down only while out of the light, giving a one-second wait before the light
             // can grow again.
-            if(chaseCD >= 0)
-            chaseCD -= Time.deltaTime;
+            if(lightChangeCD >= 0)
+            lightChangeCD -= Time.deltaTime;
         }
     }
     private void OnTriggerStay2D(Collider2D collision)
@@ -35,14 +35,14 @@ public class EnemyInLight : MonoBehaviour
         bool isLight = collision.tag == "Light";
 
         // The in-light flag stops repeated doubling on every stay frame.
-        if (isLight&& (isInLight==false) && (chaseCD <= 0))
+        if (isLight&& (isInLight==false) && (lightChangeCD <= 0))
         {
             
             light.pointLightOuterRadius *= 2;
             detectionLightChange.transform.localScale *= 2;
 
             isInLight = true;
-            chaseCD = 1;
+            lightChangeCD = 1;
 
         }
     }
