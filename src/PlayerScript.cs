@@ -126,7 +126,7 @@ public class PlayerScript : MonoBehaviour
         {
             // The enabled state of the UI bottle image is the only record of whether a bottle is
             // held.
-            GameObject beerImage = GameObject.Find("BeerImage").gameObject;
+            GameObject beerImage = GameObject.Find("BeerImage");
             if (beerImage.GetComponent<Image>().enabled)
             {
                 beerImage.GetComponent<Image>().enabled = false;
@@ -342,7 +342,7 @@ public class PlayerScript : MonoBehaviour
 
         if (collision.tag=="Throwable")
         {
-            GameObject beerImage = GameObject.Find("BeerImage").gameObject;
+            GameObject beerImage = GameObject.Find("BeerImage");
             // Picking up a bottle works only while none is held; otherwise it stays in place.
             if (!beerImage.GetComponent<Image>().enabled)
             {
