@@ -270,18 +270,17 @@ namespace UnityEngine
         public Rigidbody2D rigidbody { get; }
     }
 
+    /// <summary>
+    /// Nothing animates: the parameters the scripts set are not kept.
+    /// </summary>
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
-
         public void SetBool(string name, bool value)
         {
-            values[name] = value;
         }
 
         public void SetFloat(string name, float value)
         {
-            values[name] = value;
         }
     }
 
